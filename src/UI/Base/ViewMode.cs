@@ -1,0 +1,8 @@
+namespace Plugin.App.UI.Base
+{
+    public enum ViewMode
+    {
+        Show,
+        ShowDialog,
+    }
+}
