@@ -47,7 +47,7 @@ namespace Plugin.App.Helpers
                 {
                     var error1 = response.Data.AtolError;
                     PluginContext.Logger.Error(error1.Text);
-                    if (error1?.Code == 10 || error.Error.Code == 20)
+                    if (error1?.Code == 10 || error1.Code == 20)
                     {
                         // On these codes the plugin switches itself off and no more attempts are
                         // made.
