@@ -50,7 +50,6 @@ namespace Plugin.App.Processors
                 try
                 {
                     checkData.SellData.Receipt = CreateReceipt(order, config);
-                    checkData.LastSendDateTime = DateTime.Now;
                     if (!RegisterCheckHelper.Register(checkData.SellData, TryCount, checkData.IsRefund))
                         PluginContext.Logger.Error("Чек заказа {OrderId} не зарегистрирован", checkData.OrderId);
                 }

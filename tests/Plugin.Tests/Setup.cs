@@ -40,9 +40,9 @@ namespace Plugin.Tests
             Plugin = new AtolPlugin(Front, Front, Front);
         }
 
-        public static string Config(bool enabled = true, string pwd = "secret") => JsonConvert.SerializeObject(new
+        public static string Config(bool enabled = true) => JsonConvert.SerializeObject(new
         {
-            company_name = "ООО Ромашка", inn = "7700000000", address = "Москва", group_code = "group1", login = "user", pwd, sno = "usn_income",
+            company_name = "ООО Ромашка", inn = "7700000000", address = "Москва", group_code = "group1", login = "user", pwd = "secret", sno = "usn_income",
             email = "shop@example.com", IsEnabled = enabled, ActivePaymentTypes = new[] { "Наличные" }, FFDVersion = "Ffd12", agent_type = "paying_agent",
         });
 
