@@ -45,32 +45,32 @@ namespace Plugin.App.Helpers
                 }
                 else if (response.Data?.AtolError != null)
                 {
-                    var error1 = response.Data.AtolError;
-                    PluginContext.Logger.Error(error1.Text);
-                    if (error1?.Code == 10 || error1.Code == 20)
+                    var atolError = response.Data.AtolError;
+                    PluginContext.Logger.Error(atolError.Text);
+                    if (atolError.Code == 10 || atolError.Code == 20)
                     {
                         // On these codes the plugin switches itself off and no more attempts are
                         // made.
                         PluginContext.Config.IsEnabled = false;
-                        PluginContext.Operations.AddErrorMessage(message: error1.Text + "\nПлагин отключен", caption: "Плагин Атол");
+                        PluginContext.Operations.AddErrorMessage(message: atolError.Text + "\nПлагин отключен", caption: "Плагин Атол");
                         return false;
                     }
-                    else if (error1.Code == 0 || error1.Code == 1 || error1.Code == 13
-                        || error1.Code == 31 || error1.Code == 32 || error1.Code == 40)
+                    else if (atolError.Code == 0 || atolError.Code == 1 || atolError.Code == 13
+                        || atolError.Code == 31 || atolError.Code == 32 || atolError.Code == 40)
                     {
-                        PluginContext.Operations.AddErrorMessage(message: error1.Text ?? "", caption: "Плагин Атол");
-                        PluginContext.Logger.Error("Uncorrect check data: " + error1.Text);
+                        PluginContext.Operations.AddErrorMessage(message: atolError.Text ?? "", caption: "Плагин Атол");
+                        PluginContext.Logger.Error("Uncorrect check data: " + atolError.Text);
                         return true;
                     }
-                    else if (error1?.Code == 33)
+                    else if (atolError.Code == 33)
                     {
-                        PluginContext.Logger.Error("Was added: " + error1.Text);
+                        PluginContext.Logger.Error("Was added: " + atolError.Text);
                         return true;
                     }
                     else
                     {
-                        PluginContext.Operations.AddErrorMessage(message: error1.Text ?? "", caption: "Плагин Атол");
-                        PluginContext.Logger.Error($"Unknow error: code {error1.Code}\n{error1.Text}");
+                        PluginContext.Operations.AddErrorMessage(message: atolError.Text ?? "", caption: "Плагин Атол");
+                        PluginContext.Logger.Error($"Unknow error: code {atolError.Code}\n{atolError.Text}");
                     }
                 }
                 else if (error != null)
