@@ -13,7 +13,7 @@ namespace Plugin.App.Helpers
         /// </summary>
         internal static List<PaymentListItem> GetList(IConfig config)
         {
-            var list = PluginContext.Operations.GetPaymentTypes().Select(p => new PaymentListItem { ItemValue = p.Name.ToString() }).ToList();
+            var list = PluginContext.Operations.GetPaymentTypes().Select(p => new PaymentListItem { ItemValue = p.Name }).ToList();
             // Name matching is exact. A renamed payment type is no longer selected.
             list.Where(p => config.ActivePaymentTypes?.Contains(p.ItemValue) ?? false).ToList().ForEach(p => p.IsSelected = true);
             return list;
